@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace ExitGames.Client.GUI
+{
+	public class GizmoTypeDrawer
+	{
+		/// <summary>
+		/// size is the cube's edge length and the sphere's diameter, hence radius size*0.5. Other
+		/// types draw nothing but still set Gizmos.color.
+		/// </summary>
+		public static void Draw(Vector3 center, GizmoType type, Color color, float size)
+		{
+			Gizmos.color = color;
+			switch (type)
+			{
+				case GizmoType.Cube:
+					Gizmos.DrawCube(center, Vector3.one * size);
+					break;
+				case GizmoType.Sphere:
+					Gizmos.DrawSphere(center, size * 0.5f);
+					break;
+				case GizmoType.WireCube:
+					Gizmos.DrawWireCube(center, Vector3.one * size);
+					break;
+				case GizmoType.WireSphere:
+					Gizmos.DrawWireSphere(center, size * 0.5f);
+					break;
+			}
+		}
+	}
+}

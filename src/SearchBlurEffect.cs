@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SearchBlurEffect : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        GetComponent<Animation>()["matchmaking"].speed = -2;
+    }
+}
