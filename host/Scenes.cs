@@ -12,6 +12,10 @@ public static partial class Scenes
         if (registered) return;
         registered = true;
         Engine.RegisterScene("Splash", 0, Splash);
+        Engine.RegisterScene("Menu", 1, Menu);
+        Engine.RegisterScene("Tutorial", 2, Tutorial);
+        Engine.RegisterScene("Game", 3, TwoPlayers);
+        Engine.RegisterScene("PlayWithBot", 4, PlayWithBot);
         Prefabs();
     }
 
