@@ -277,7 +277,7 @@ public static partial class Scenes
         master.login = mpLogin;
         master.avatar = mpAvatar;
         master.rndAvatars = avatars;
-        master.showHide = SH(login, A(mpAvatar), A(mpLogin));
+        master.showHide = SH(login, A(), A()); // no panel changes: LoginMaster swaps MpLogin and AvatarMp
         profile = login.AddComponent<Login>();
         profile.rndAvatars = avatars;
         var guest = login.AddComponent<LoginAsGuest>();

@@ -58,9 +58,11 @@ public class Runner
             case "key": if (arg == "escape") Input.keyDown = KeyCode.Escape; break;
             case "wait": Frames((int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 60)); break;
             case "show": Console.Write(Show()); break;
-            case "quit": Engine.quit = true; break;
-            default: Console.WriteLine("unknown command: " + line); break;
+            case "quit": Engine.quit = true; return;
+            default: Console.WriteLine("unknown command: " + line); return;
         }
+        // Input is taken once a frame: one frame passes after each tap, pointer move or key.
+        if (parts[0] != "wait" && parts[0] != "show") Frames(1);
     }
 
     /// <summary>An active object by its name or path.</summary>
@@ -94,7 +96,7 @@ public class Runner
             if (text && text.enabled) what = "text \"" + Regex.Replace(text.text ?? "", "<[^>]*>", "").Replace("\n", "\\n") + "\"" + Alpha(text.color);
             else if (mesh) what = "text \"" + mesh.text + "\"" + Alpha(mesh.color);
             else if (image && image.enabled) what = "image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : "") + Alpha(image.color);
-            else if (raw && raw.enabled) what = "picture " + (raw.texture ? $"{raw.texture.width}x{raw.texture.height}" : "-");
+            else if (raw && raw.enabled) what = "picture " + (raw.texture ? (raw.texture.name ?? "") + $" {raw.texture.width}x{raw.texture.height}" : "-");
             else if (sprite && sprite.enabled) what = "sprite " + (sprite.sprite ? sprite.sprite.name : "-") + Alpha(sprite.color);
             if (what == null) continue;
             var p = g.transform.position;

@@ -29,6 +29,7 @@ public class LoginMaster : MonoBehaviour {
 		if(jumpToMP)
 		{
 			jumpToMP=false;
+			PlayGamesPlatform.Activate();
 			GameObject.Find("MultiplayerBtn").GetComponent<ShowHideButton>().OnClick();
 			return ;
 		}

@@ -27,8 +27,8 @@ public class RewardingVideo : MonoBehaviour {
         {
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown.");
-                rewarding.SetActive(true);
                 DrawPrize.prize = 15;
+                rewarding.SetActive(true);
                 break;
             case ShowResult.Skipped:
 

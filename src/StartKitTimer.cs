@@ -8,6 +8,7 @@ public class StartKitTimer : MonoBehaviour {
 		// The offer lasts three hours (10800 seconds) of accumulated menu time; once reached the
 		// timer is never restarted.
 		if(PlayerPrefs.GetFloat("timer")>=3600*3){
+			timer=PlayerPrefs.GetFloat("timer");
 			return;
 		}
 		// Owning no-ads ends the offer at once by saving the full duration.

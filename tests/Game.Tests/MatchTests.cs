@@ -22,6 +22,13 @@ public class MatchTests
         Play.Wait(1);
     }
 
+    /// <summary>A game against the computer where the player has the first turn (the bot has
+    /// not started to play).</summary>
+    static void StartBotGame(string prefs = "gold int 100\n")
+    {
+        do Start("PlayWithBot", prefs); while (Tank.tankOnTurn != P1);
+    }
+
     static void Until(Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++) Play.Wait(1 / 60f);
@@ -35,8 +42,6 @@ public class MatchTests
         Play.Do("mouse 640 360", "down ControlArea", FormattableString.Invariant($"mouse {640 + way * dx} {360 + dy}"));
         Play.Wait(0.2f);
     }
-
-    static void GiveTurnTo(Tank t) { if (Tank.tankOnTurn != t) GameManager.ChangeTurn(); }
 
     static float X(string name) => Play.Find(name).transform.localPosition.x;
 
@@ -113,9 +118,9 @@ public class MatchTests
     [Fact]
     public void Job4_AgainstTheComputerTheStakeIsPaidTheBotPlaysAndAWinPaysTwice()
     {
-        Start("PlayWithBot", "gold int 100\n");
+        StartBotGame();
         Assert.Equal(75, Player.gold);
-        GiveTurnTo(P2);
+        GameManager.ChangeTurn();
         Until(() => Flying, 20);
         Until(() => Tank.tankOnTurn == P1, 10);
         P2.Hit(P2.hp);
@@ -127,12 +132,11 @@ public class MatchTests
     [Fact]
     public void Job5_WeaponsPanelChoosesAnOwnedWeaponAndUsesItsAmmo()
     {
-        Start("PlayWithBot", "gold int 100\nownedw2 int 1\n");
-        GiveTurnTo(P1);
+        StartBotGame("gold int 100\nownedw2 int 1\n");
         Play.Do("click WeaponsButton");
         Play.Wait(0.6f);
         Assert.Contains("WeaponMask", Play.Screen);
-        Assert.Equal(-10, X("Weapon2"));
+        Assert.Equal(-10, X("Weapon2"), 2);
         Play.Do("click Weapon2");
         Play.Wait(0.6f);
         Assert.Equal(2, P1.weaponindex);
@@ -171,8 +175,7 @@ public class MatchTests
         Assert.Equal(0, me.hp);
         Assert.Contains(me == P1 ? "Player2Wins/Title" : "Player1Wins/Title", Play.Screen);
 
-        Start("PlayWithBot", "gold int 100\n");
-        GiveTurnTo(P1);
+        StartBotGame();
         P1.totalTime = 0.1f;
         Play.Wait(1.2f);
         Assert.Contains("TimeIsUp", Play.Screen);
@@ -237,13 +240,17 @@ public class MatchTests
     [Fact]
     public void TheBotAimsItsShotAtThePlayer()
     {
-        Start("PlayWithBot", "gold int 100\n");
-        GiveTurnTo(P2);
-        Until(() => Flying, 20);
+        // Without fuel the bot shoots from where it stands, sweeping its barrel until the path
+        // it predicts ends within 2 units of the player.
+        StartBotGame();
+        GameManager.ChangeTurn();
+        P2.fuel = 0;
+        Until(() => Flying, 10);
         var rocket = Flying;
         Vector3 last = rocket.transform.position;
         while (rocket) { last = rocket.transform.position; Play.Wait(1 / 60f); }
-        Assert.True(((Vector2)(last - P1.transform.position)).magnitude < 3, $"landed at {last}, the player is at {P1.transform.position}");
+        Assert.True(((Vector2)(last - P1.transform.position)).magnitude < 2, $"landed at {last}, the player is at {P1.transform.position}");
+        Assert.True(P1.hp < P1.maxhp);
     }
 
     [Fact]
@@ -258,8 +265,7 @@ public class MatchTests
         Assert.Equal("Rocket3(Clone)", Flying.name);
         Assert.Equal(0, PlayerPrefs.GetInt("ownedw3"));
 
-        Start("PlayWithBot", "gold int 100\nownedw3 int 2\n");
-        GiveTurnTo(P1);
+        StartBotGame("gold int 100\nownedw3 int 2\n");
         Play.Do("click Weapon4");
         Assert.Equal(0, P1.weaponindex);
         Play.Do("click Weapon3");

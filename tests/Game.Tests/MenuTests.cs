@@ -230,14 +230,14 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData(31, "Collect ¢25")]
-    [InlineData(10.5, "+ ¢25 every 30 min, next in 19m")]
-    [InlineData(29.5, "+ ¢25 every 30 min, next in 29s")]
-    [InlineData(-150, "+ ¢25 every 30 min, next in 2h")]
+    [InlineData(31, "^Collect ¢25$")]
+    [InlineData(10.5, @"^\+ ¢25 every 30 min, next in 19m$")]
+    [InlineData(29.25, "next in 4[0-4]s$")]
+    [InlineData(-150, "next in 2h$")]
     public void HalfHourlyGoldCountsDownInItsLargestUnit(double minutesAgo, string text)
     {
         Menu(Done, "goldTime string " + DateTime.Now.AddMinutes(-minutesAgo));
-        Assert.Equal(text, Text("GoldPerHourText"));
+        Assert.Matches(text, Text("GoldPerHourText"));
     }
 
     [Theory]

@@ -86,11 +86,17 @@ public class ServiceTests
     {
         Menu(Done);
         Tap("MultiplayerBtn");
+        Tap("MpGuestLogin");
+        Assert.Contains(Login.avatar, Play.Find("Login").GetComponent<LoginMaster>().rndAvatars);
+        Assert.True(On("MpLogin"));
+        Assert.False(On("AvatarMp"));
         Tap(button);
         Assert.Equal(Environment.UserName, Text("AvatarMpName"));
         Assert.Equal(128, Picture("AvatarMp").width);
         Assert.False(On("MpLogin"));
         Assert.Equal(platform, PlayerPrefs.GetString("LoggedPlatform"));
+        Tap("OnlineBack");
+        Tap("GuestLogin"); // signs out of both
         if (platform != "Google") return;
         Menu(Done, "LoggedPlatform string Google"); // LoginMaster signs in again at the start
         Tap("MultiplayerBtn");
