@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public const string RateLink = "https://play.google.com/store/apps/details?id=com.Garsanor.tanksgame";
+    public const string RateLink = "https://store.example/tanks";
 
     static void Menu()
     {
@@ -98,7 +98,8 @@ public static partial class Scenes
         GameObject mode = Panel("ModePanel"), two = Panel("TwoPlayerPanel"), online = Panel("OnlinePanel"), shop = Panel("ShopPanel");
         GameObject daily = Panel("DailyBonusPanel"), video = Panel("VideoReward"), noVideo = Panel("NoVideo");
         GameObject share = Panel("ShareReward"), invite = Panel("InviteReward"), rate = Panel("RateUs");
-        var avatars = new[] { new Texture2D(64, 64), new Texture2D(72, 72), new Texture2D(80, 80), new Texture2D(96, 96) };
+        var avatars = new Texture2D[4];
+        for (int i = 0; i < 4; i++) avatars[i] = new Texture2D(64, 64) { name = "avatar" + i };
         LoginMaster master = null;
         Login profile = null;
 
