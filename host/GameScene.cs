@@ -61,6 +61,8 @@ public static partial class Scenes
     {
         var m = new MatchParts();
         Common();
+        // An offline match (a bot game reached from the online search too) leaves Photon first.
+        if (!isMultiplayer || isBotGame) Obj("Disconnect").AddComponent<Disconennect>();
         var voice = Obj("VoiceManager").AddComponent<VoiceManager>();
         voice.gameObject.AddComponent<AudioSource>();
         foreach (var f in typeof(VoiceManager).GetFields().Where(f => f.FieldType == typeof(List<AudioClip>)))

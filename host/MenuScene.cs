@@ -72,6 +72,7 @@ public static partial class Scenes
         }
 
         Common();
+        Obj("Disconnect").AddComponent<Disconennect>();
         var canvas = Obj("Canvas");
         var ui = canvas.transform;
         canvas.AddComponent<Canvas>();

@@ -27,7 +27,7 @@ public static partial class Scenes
         float[,] stats = { { 20, 2 }, { 30, 2.5f }, { 25, 4 }, { 40, 3 }, { 60, 3.5f } };
         for (int i = 0; i < 5; i++)
             Resources.Register("Rocket" + i, Engine.Prefab(() => RocketPrefab(i, stats[i, 0], stats[i, 1])));
-        Resources.Register("player", Engine.Prefab(() => { var g = Obj("player"); g.AddComponent<PhotonView>(); return g; }));
+        Resources.Register("player", Engine.Prefab(() => { var g = Obj("player"); g.AddComponent<PhotonView>(); g.AddComponent<SpriteRenderer>().sprite = Art("player"); return g; }));
     }
 
     /// <summary>Tank / Barrel / Muzzle (FireUpRocket) and Aim (16 dots); a turn marker. The muzzle

@@ -94,7 +94,7 @@ public class Runner
             var text = g.GetComponent<Text>(); var mesh = g.GetComponent<TextMesh>(); var image = g.GetComponent<Image>();
             var raw = g.GetComponent<RawImage>(); var sprite = g.GetComponent<SpriteRenderer>();
             if (text && text.enabled) what = "text \"" + Regex.Replace(text.text ?? "", "<[^>]*>", "").Replace("\n", "\\n") + "\"" + Alpha(text.color);
-            else if (mesh) what = "text \"" + mesh.text + "\"" + Alpha(mesh.color);
+            else if (mesh) what = "text \"" + mesh.text + "\"" + Alpha(new Color(1, 1, 1, mesh.color.a * mesh.rendererColor.a));
             else if (image && image.enabled) what = "image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : "") + Alpha(image.color);
             else if (raw && raw.enabled) what = "picture " + (raw.texture ? (raw.texture.name ?? "") + $" {raw.texture.width}x{raw.texture.height}" : "-");
             else if (sprite && sprite.enabled) what = "sprite " + (sprite.sprite ? sprite.sprite.name : "-") + Alpha(sprite.color);

@@ -16,6 +16,8 @@ public static partial class Scenes
         Engine.RegisterScene("Tutorial", 2, Tutorial);
         Engine.RegisterScene("Game", 3, TwoPlayers);
         Engine.RegisterScene("PlayWithBot", 4, PlayWithBot);
+        Engine.RegisterScene("Multiplayer", 5, Multiplayer);
+        Engine.RegisterScene("Lobby", 6, Lobby);
         Prefabs();
     }
 

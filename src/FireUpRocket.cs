@@ -51,9 +51,6 @@ public class FireUpRocket : MonoBehaviour
         GameObject go = (GameObject)Resources.Load("Rocket" + transform.parent.parent.GetComponent<Tank>().weaponindex.ToString(), typeof(GameObject));
         List<Vector2> list = new List<Vector2>();
         list.AddRange(Trajectory.GetTrajectory(go.GetComponent<Rigidbody2D>(), 200 * power * ((Vector2)transform.right), ForceMode2D.Force, go.GetComponent<Rocket>().windInfluance, 10f, false));
-        // Points are sorted by distance from the origin so they follow the path outward before
-        // casting.
-        list.Sort((a, b) => { return Vector3.Distance(Vector3.zero, a).CompareTo(Vector3.Distance(Vector3.zero, b)); });
         List<Vector2> newlist = new List<Vector2>();
         for (int i = 1; i < list.Count; i++)
         {

@@ -96,7 +96,10 @@ public class GameManager : MonoBehaviour
             else
             {
 				if (instance.tutorial)
+				{
 					End (1);
+					return;
+				}
                 if (Tank.tankOnTurn.isDraged)
                 {
                     Tank.tankOnTurn.isDraged = false;

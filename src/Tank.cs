@@ -200,7 +200,7 @@ public class Tank : MonoBehaviour {
 			}
 			// Short ray in the driving direction; any hit blocks movement, so only open space
 			// allows driving.
-			RaycastHit2D[] hits=Physics2D.RaycastAll(transform.position+Vector3.up,Vector3.right,way);
+			RaycastHit2D[] hits=Physics2D.RaycastAll(transform.position+Vector3.up,Vector3.right*way,1);
 			// Inside the -13..13 bounds, or moving back inward from an edge, the tank may move.
 			if(transform.position.x>bounds.x || horizontal>0){
 				if(transform.position.x<bounds.y  || horizontal<0){

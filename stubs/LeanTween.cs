@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class LTDescr
 {
@@ -108,19 +107,15 @@ public class LeanTween : MonoBehaviour
         return tween;
     }
 
-    /// <summary>Tweens the colour of the object's text or sprite.</summary>
+    /// <summary>Tweens the colour of the object's renderer: a sprite's, or a text mesh's.</summary>
     public static LTDescr color(GameObject go, Color to, float time) => Add(go, time, d =>
     {
-        var text = go.GetComponent<Text>(); var mesh = go.GetComponent<TextMesh>();
-        var image = go.GetComponent<Image>(); var sprite = go.GetComponent<SpriteRenderer>();
-        Color from = text ? text.color : mesh ? mesh.color : image ? image.color : sprite ? sprite.color : to;
+        var mesh = go.GetComponent<TextMesh>(); var sprite = go.GetComponent<SpriteRenderer>();
+        Color from = sprite ? sprite.color : mesh ? mesh.rendererColor : to;
         d.apply = r =>
         {
-            Color c = Color.Lerp(from, to, r);
-            if (text) text.color = c;
-            if (mesh) mesh.color = c;
-            if (image) image.color = c;
-            if (sprite) sprite.color = c;
+            if (sprite) sprite.color = Color.Lerp(from, to, r);
+            else if (mesh) mesh.rendererColor = Color.Lerp(from, to, r);
         };
     });
 }

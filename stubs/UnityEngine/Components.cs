@@ -45,6 +45,8 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
+        /// <summary>Its renderer's colour, which tweens fade; the text's own colour stays.</summary>
+        public Color rendererColor = Color.white;
     }
 
     public static class Gizmos

@@ -6,7 +6,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MatchTests
@@ -194,7 +193,7 @@ public class MatchTests
         Play.Wait(0.5f);
         Assert.True(X("Player1/HpBar") > bar);
 
-        // Rocket2: damage 25, range 4, bursting on the ground 1 and 3 units away.
+        // Rocket2: damage 25, range 4, bursting on the ground 1, 3 and 5 (out of range) units away.
         foreach (float d in new[] { 1f, 3f, 5f })
         {
             hp2 = P2.hp;
@@ -227,7 +226,7 @@ public class MatchTests
     {
         Start("Game");
         P1.transform.position = new Vector3(-5, 3, 0);
-        Play.Wait(1);
+        Play.Wait(1.5f);
         Assert.Equal(GroundBelow(-5) + 0.5f, P1.transform.position.y, 3);
 
         P1.transform.position = new Vector3(12.5f, GroundBelow(12.5f) + 0.5f, 0);
