@@ -98,7 +98,7 @@ public class Runner
             else if (image && image.enabled) what = "image " + (image.sprite ? image.sprite.name : "-") + (image.fillAmount < 1 ? $" fill {image.fillAmount:0.00}" : "") + Alpha(image.color);
             else if (raw && raw.enabled) what = "picture " + (raw.texture ? (raw.texture.name ?? "") + $" {raw.texture.width}x{raw.texture.height}" : "-");
             else if (sprite && sprite.enabled) what = "sprite " + (sprite.sprite ? sprite.sprite.name : "-") + Alpha(sprite.color);
-            if (what == null) continue;
+            if (what == null || g.transform.lossyScale.x == 0 || g.transform.lossyScale.y == 0) continue;
             var p = g.transform.position;
             s.Append(FormattableString.Invariant($"{Path(g)} ({p.x:0.##},{p.y:0.##}) {what}\n"));
         }
