@@ -43,7 +43,8 @@ namespace UnityEngine
         internal string Path() => parentTransform ? parentTransform.Path() + "/" + name : name;
 
         public Vector3 lossyScale => parentTransform ? Vector3.Scale(parentTransform.lossyScale, localScale) : localScale;
-        static Vector3 Inverse(Vector3 s) => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
+        // A zero scale has no inverse: that axis is left as it is.
+        static Vector3 Inverse(Vector3 s) => new Vector3(s.x == 0 ? 1 : 1 / s.x, s.y == 0 ? 1 : 1 / s.y, s.z == 0 ? 1 : 1 / s.z);
 
         public Vector3 position
         {

@@ -128,6 +128,7 @@ public class MenuTests
         Assert.Equal(0, sound.music.volume);
         Assert.Equal(0, sound.source.volume);
         Restart();
+        Tap("SoundToggle", 0.3f);
         Assert.Equal("image musicOff", Shows("MusicSwitch"));
         Assert.Equal("image soundOff", Shows("SoundSwitch"));
         Assert.Equal(0, SoundManager.instance.music.volume);
