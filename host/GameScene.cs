@@ -33,6 +33,7 @@ public static partial class Scenes
         gm.bot = bot;
         gm.switchScene = bot ? 2 : 1;
         gm.a1 = m.a1; gm.a2 = m.a2;
+        m.a2.defaultPhoto = true; // the other player here is not the one signed in
         gm.canvases = m.canvases;
         gm.timeisup = m.timeisup;
         m.manager.AddComponent<SetTerrain>().terrains = m.terrains;

@@ -11,8 +11,8 @@ public static partial class Scenes
     /// go through.</summary>
     static void Multiplayer()
     {
-        // Started without the menu, no tank was chosen: the online panel's first, as it starts.
-        if (Tank.selected1 < 0) Tank.selected1 = 0;
+        // Started without the menu, no tank was chosen: the saved choice, as the online panel makes it.
+        if (Tank.selected1 < 0) Tank.selected1 = PlayerPrefs.GetInt("tank1");
         var m = GameParts(isMultiplayer: true, isBotGame: false, onePlayer: true);
         m.ui.gameObject.SetActive(false);
 

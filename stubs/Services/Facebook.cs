@@ -62,7 +62,7 @@ namespace Facebook.Unity
                 r.ResultDictionary["first_name"] = Environment.UserName;
                 r.RawResult = "{\"first_name\":\"" + Environment.UserName + "\"}";
             }
-            else if (query.StartsWith("/me/picture")) r.Texture = new Texture2D(128, 128);
+            else if (query.StartsWith("/me/picture")) r.Texture = new Texture2D(128, 128) { name = "facebook picture" };
             else r.Error = "Unsupported query: " + query;
             callback?.Invoke(r);
         }

@@ -67,7 +67,7 @@ namespace GooglePlayGames
                 {
                     authenticated = true;
                     userName = Environment.UserName;
-                    image = new UnityEngine.Texture2D(128, 128);
+                    image = new UnityEngine.Texture2D(128, 128) { name = "google picture" };
                 }
                 callback?.Invoke(true);
             }
