@@ -19,6 +19,7 @@ public static partial class Scenes
         Engine.RegisterScene("Multiplayer", 5, Multiplayer);
         Engine.RegisterScene("Lobby", 6, Lobby);
         Prefabs();
+        Resources.Register("rsfont", new Font("rsfont"));
     }
 
     static readonly Dictionary<string, Object> art = new Dictionary<string, Object>();
