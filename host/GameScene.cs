@@ -64,6 +64,7 @@ public static partial class Scenes
         Common();
         // An offline match (a bot game reached from the online search too) leaves Photon first.
         if (!isMultiplayer || isBotGame) Obj("Disconnect").AddComponent<Disconennect>();
+        Obj("MatchMusic").AddComponent<SwitchMusic>().index = 1;
         var voice = Obj("VoiceManager").AddComponent<VoiceManager>();
         voice.gameObject.AddComponent<AudioSource>();
         foreach (var f in typeof(VoiceManager).GetFields().Where(f => f.FieldType == typeof(List<AudioClip>)))

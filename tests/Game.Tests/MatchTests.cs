@@ -89,6 +89,7 @@ public class MatchTests
     public void Job3_TwoPlayersDriveAimAlongTheDotsFireAndPassTheTurn()
     {
         Start("Game");
+        Assert.Same(SoundManager.instance.musics[1], SoundManager.instance.music.clip);
         var me = Tank.tankOnTurn;
         float x = me.transform.position.x, fuel = me.fuel;
         Play.Do(me == P1 ? "down MoveRight" : "down MoveLeft");
