@@ -66,8 +66,7 @@ public class Runner
     }
 
     /// <summary>An active object by its name or path.</summary>
-    public static GameObject Find(string name) => Engine.ActiveObjects().FirstOrDefault(g => g.name == name)
-        ?? Engine.ActiveObjects().FirstOrDefault(g => Path(g) == name || Path(g).EndsWith("/" + name));
+    public static GameObject Find(string name) => GameObject.Find(name);
 
     static string Path(GameObject g) => g.transform.parent ? Path(g.transform.parent.gameObject) + "/" + g.name : g.name;
 
