@@ -26,9 +26,11 @@ public static partial class Scenes
 
     static void Match(bool tutorial, bool bot)
     {
-        bool counted = bot && !tutorial;
-        var m = GameParts(counted, counted, bot);
+        // The Tutorial's Weapons panel stays offline, as its steps (Aim, Rocket) read it.
+        var m = GameParts(bot && !tutorial, bot, bot);
         var gm = m.manager.AddComponent<GameManager>();
+        // A win canvas's Menu button also calls Click (sometimes an interstitial).
+        foreach (var canvas in m.canvases) canvas.GetComponentInChildren<Button>(true).onClick += gm.Click;
         gm.tutorial = tutorial;
         gm.bot = bot;
         gm.switchScene = bot ? 2 : 1;
@@ -56,8 +58,8 @@ public static partial class Scenes
 
     /// <summary>Sound, camera, voices, UI (avatars, move buttons, control area, weapons, wind, Menu),
     /// terrains, spawn points and the manager object with its messages, win canvases and
-    /// time-is-up banner. isMultiplayer/isBotGame go to Weapons and its buttons; onePlayer words the
-    /// win canvases for the one player on this device.</summary>
+    /// time-is-up banner. isMultiplayer/isBotGame go to Weapons, either to its buttons;
+    /// onePlayer words the win canvases for the one player on this device.</summary>
     public static MatchParts GameParts(bool isMultiplayer, bool isBotGame, bool onePlayer)
     {
         var m = new MatchParts();
@@ -92,8 +94,9 @@ public static partial class Scenes
             t.up = move.Exit;
         }
 
-        // Weapons / WeaponCount (its first Text), WeaponsButton (frame) / SelectedWeapon, WeaponMask,
-        // WeaponList / Weapon0–4 (each with its count) slid out to the left until shown.
+        // Weapons / WeaponCount (its first Text), WeaponsButton (frame) / SelectedWeapon, WeaponMask
+        // / Weapon0–4 (each with its count): the mask is active, and the buttons can be tapped, only
+        // while the list is shown; hidden, they are slid out to the left.
         var weapons = m.weapons = Obj("Weapons", ui, 380, -300).AddComponent<Weapons>();
         weapons.isMultiplayer = isMultiplayer;
         weapons.isBotGame = isBotGame;
@@ -101,12 +104,11 @@ public static partial class Scenes
         weapons.selectedImage = Img("SelectedWeapon", Btn("WeaponsButton", weapons.transform, 0, 0, weapons.OnClick).transform);
         weapons.weaponIcons = Arts("weapon", 5);
         weapons.mask = Img("WeaponMask", weapons.transform, -60, 0, false).gameObject;
-        var list = Obj("WeaponList", weapons.transform);
         for (int i = 0; i < 5; i++)
         {
-            var b = Img("Weapon" + i, list.transform, -300, 0).gameObject.AddComponent<WeaponButton>();
+            var b = Img("Weapon" + i, weapons.mask.transform, -300, 0).gameObject.AddComponent<WeaponButton>();
             b.weaponIndex = i;
-            b.isMultiplayer = isMultiplayer;
+            b.isMultiplayer = isMultiplayer || isBotGame; // every match against the bot counts weapons
             Txt("Count", b.transform, 20, -20);
         }
 

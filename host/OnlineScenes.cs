@@ -26,6 +26,7 @@ public static partial class Scenes
         SceneButton("Cancel", search.transform, 0, -120, "Menu").AddComponent<BackButton>();
 
         var gm = m.manager.AddComponent<MultiplayerGameManager>();
+        foreach (var canvas in m.canvases) canvas.GetComponentInChildren<Button>(true).onClick += gm.Click;
         gm.playerPrefabName = "TankM";
         gm.a1 = m.a1; gm.a2 = m.a2;
         gm.canvases = m.canvases;

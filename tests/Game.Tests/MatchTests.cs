@@ -53,6 +53,14 @@ public class MatchTests
         Play.Wait(0.05f);
     }
 
+    /// <summary>What 30 taps of a win screen's Menu button log: each shows a loaded interstitial
+    /// about 3 times in 10.</summary>
+    public static string MenuTaps(string canvas) => ServiceTests.Logged(() =>
+    {
+        var menu = Play.Find(canvas + "/Menu").GetComponent<UnityEngine.UI.Button>();
+        for (int i = 0; i < 30; i++) menu.onClick();
+    });
+
     static float GroundBelow(float x) =>
         Physics2D.RaycastAll(new Vector2(x, 7), Vector2.down, 20).First(h => h.transform.tag == "Ground").point.y;
 
@@ -127,12 +135,14 @@ public class MatchTests
         Assert.Equal(125, Player.gold);
         Play.Wait(1.1f);
         Assert.Contains("Player1Wins/Title (0,60) text \"You win!\"", Play.Screen);
+        Assert.Contains("Interstitial ad shown", MenuTaps("Player1Wins"));
     }
 
     [Fact]
     public void Job5_WeaponsPanelChoosesAnOwnedWeaponAndUsesItsAmmo()
     {
         StartBotGame("gold int 100\nownedw2 int 1\n");
+        Assert.Null(Play.Find("Weapon2")); // hidden, the list can't be tapped
         Play.Do("click WeaponsButton");
         Play.Wait(0.6f);
         Assert.Contains("WeaponMask", Play.Screen);
@@ -140,6 +150,7 @@ public class MatchTests
         Play.Do("click Weapon2");
         Play.Wait(0.6f);
         Assert.Equal(2, P1.weaponindex);
+        Assert.Null(Play.Find("Weapon2"));
         Assert.Contains("SelectedWeapon (380,-300) image weapon2", Play.Screen);
         Assert.Contains("WeaponCount (410,-330) text \"1\"", Play.Screen);
         Drag(100, -100);
@@ -147,6 +158,14 @@ public class MatchTests
         Assert.Equal("Rocket2(Clone)", Flying.name);
         Play.Wait(0.1f);
         Assert.Equal(0, PlayerPrefs.GetInt("ownedw2"));
+        Assert.Equal(0, P1.weaponindex);
+
+        // The Tutorial is a match against the bot too: only owned weapons can be chosen.
+        Start("Tutorial");
+        Play.Do("down MoveRight", "up MoveRight", "click WeaponsButton");
+        Play.Wait(0.6f);
+        Play.Do("click Weapon4");
+        Assert.NotNull(Play.Find("Weapon4"));
         Assert.Equal(0, P1.weaponindex);
     }
 
@@ -258,6 +277,8 @@ public class MatchTests
     {
         Start("Game", "ownedw3 int 0\n");
         Tank.tankOnTurn.weaponindex = 0;
+        Play.Do("click WeaponsButton");
+        Play.Wait(0.6f);
         Play.Do("click Weapon3");
         Assert.Equal(3, Tank.tankOnTurn.weaponindex);
         Drag(100, -100);
@@ -266,6 +287,8 @@ public class MatchTests
         Assert.Equal(0, PlayerPrefs.GetInt("ownedw3"));
 
         StartBotGame("gold int 100\nownedw3 int 2\n");
+        Play.Do("click WeaponsButton");
+        Play.Wait(0.6f);
         Play.Do("click Weapon4");
         Assert.Equal(0, P1.weaponindex);
         Play.Do("click Weapon3");

@@ -195,6 +195,7 @@ public class OnlineTests
 
         Shoot(him);
         Until(() => him.hp < him.maxhp && Tank.tankOnTurn == him, 10, "the hit");
+        Assert.Null(Play.Find("Weapon4")); // off turn, the weapon list is hidden
         other.Screen(s => s.Contains("\"Player 2 turn.\"") && X(s, "UI/Player2/HpBar") > 420);
 
         other.Send("quit");
@@ -203,6 +204,7 @@ public class OnlineTests
         Assert.Equal(225, Player.gold);
         Play.Wait(4.5f);
         Assert.False(PhotonNetwork.connected);
+        Assert.Contains("Interstitial ad shown", MatchTests.MenuTaps("Player1Wins"));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ using static MenuTests;
 public class ServiceTests
 {
     /// <summary>What the scripts log (to standard error) while act runs.</summary>
-    static string Logged(Action act)
+    public static string Logged(Action act)
     {
         var error = Console.Error;
         var log = new StringWriter();
