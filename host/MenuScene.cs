@@ -154,7 +154,6 @@ public static partial class Scenes
 
         // Play modes.
         Nav("TwoPlayersBtn", mode.transform, 0, 60, A(two), A(mode), "TWOPLAYERS");
-        ToScene("PlayWithBotBtn", mode.transform, -60, "PlayWithBot", "PLAYWITHBOT");
         Back(mode, A(main));
 
         // Two players on one device: each chooses a tank, or a random one (index 0).
@@ -185,8 +184,6 @@ public static partial class Scenes
         stake.gameObject.AddComponent<SelectMap>();
         var checker = online.AddComponent<MultiplayerStartChecker>();
         checker.button = ToScene("Play", on, -250, "Multiplayer", "PLAY");
-        checker.button.AddComponent<DrawMapCost>();
-        Txt("PlayCost", checker.button.transform, 0, -40);
         ShowHideButton toShop = null;
         SelectTankInShop inShop = null;
         checker.shopButton = Btn("StakeShopBtn", on, 250, 250, () => { inShop.Click(); toShop.OnClick(); }, false);

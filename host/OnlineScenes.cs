@@ -23,6 +23,7 @@ public static partial class Scenes
         search.AddComponent<Animation>();
         search.AddComponent<SearchBlurEffect>();
         Txt("Searching", search.transform, 0, 60, "Searching for an opponent").gameObject.AddComponent<Localization>().key = "SEARCHING";
+        Txt("Stake", search.transform, 0, -20).gameObject.AddComponent<DrawMapCost>(); // the stake chosen in the menu
         SceneButton("Cancel", search.transform, 0, -120, "Menu").AddComponent<BackButton>();
 
         var gm = m.manager.AddComponent<MultiplayerGameManager>();

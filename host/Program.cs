@@ -25,5 +25,6 @@ public static class Program
             else if (lines.IsCompleted) break;
             else runner.Frames(1);
         }
+        Engine.Shutdown();
     }
 }

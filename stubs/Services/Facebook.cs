@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK: this machine's user logs in at once; the Graph API knows their name and a blank picture.
+// Stand-in for the Facebook SDK: this machine's user logs in at once and stays logged in across
+// starts (a key in the prefs file) until LogOut; the Graph API knows their name and a blank picture.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,7 +37,9 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn { get; private set; }
+        /// <summary>Kept in the prefs file: a login holds across starts until LogOut.</summary>
+        public static bool IsLoggedIn => PlayerPrefs.GetInt(Kept) == 1;
+        const string Kept = "FacebookSdkLoggedIn";
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
@@ -44,11 +47,11 @@ namespace Facebook.Unity
             onInitComplete?.Invoke();
         }
 
-        public static void LogOut() => IsLoggedIn = false;
+        public static void LogOut() => PlayerPrefs.SetInt(Kept, 0);
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            IsLoggedIn = true;
+            PlayerPrefs.SetInt(Kept, 1);
             callback?.Invoke(new Result());
         }
 

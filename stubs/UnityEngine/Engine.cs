@@ -54,6 +54,13 @@ namespace UnityEngine
             pendingScene = null; quit = false; Time.time = 0; fixedTime = 0;
         }
 
+        /// <summary>Quitting, as Unity's player does: every object, kept ones too, is disabled and destroyed.</summary>
+        public static void Shutdown()
+        {
+            quit = true;
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) Remove(g);
+        }
+
         public static void LoadScene(object nameOrIndex) => pendingScene = nameOrIndex;
 
         /// <summary>Loads a scene now: all but kept objects go, the builder runs, survivors hear of it.</summary>
@@ -260,7 +267,8 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             while (toDestroy.Count > 0) { var o = toDestroy[0]; toDestroy.RemoveAt(0); Remove(o); }
-            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadSceneNow(s); }
+            if (quit) Shutdown(); // Application.Quit: when the frame ends
+            else if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadSceneNow(s); }
         }
 
         static List<MonoBehaviour> Running() => ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>())

@@ -21,7 +21,7 @@ public class MenuTests
         Play.Wait(0.1f);
     }
     /// <summary>The program again, on the prefs saved so far.</summary>
-    static void Restart()
+    internal static void Restart()
     {
         var saved = File.ReadAllLines(Environment.GetEnvironmentVariable("PLAYERPREFS"));
         Menu(saved);
@@ -52,7 +52,6 @@ public class MenuTests
         Tap("MultiplayerBtn", 0.6f);
         Assert.Equal(1, SelectMap.selectedIndex); // the highest stake 200 allows
         Assert.True(On("Play"));
-        Assert.Equal("¢25", Text("PlayCost")); // DrawMapCost drew the stake when Play showed, before SelectMap's pick
         Tap("TankChoiceNext", 0.6f);
         Assert.Equal(1, Tank.selected1);
         Assert.Equal(-75, Play.Find("TankChoiceScroll").transform.localPosition.x, 1);
@@ -70,6 +69,8 @@ public class MenuTests
         Assert.False(On("Play"));
         Tap("StakeChoicePrev");
         Assert.True(On("Play"));
+        Tap("Play"); // the search screen shows the stake chosen
+        Assert.Equal("¢100", Text("Stake"));
     }
 
     [Fact]
@@ -112,6 +113,12 @@ public class MenuTests
         Tap("ShopBtn");
         Assert.False(On("StarterKit"));
         Assert.True(PlayerPrefs.GetFloat("timer") >= 10800);
+
+        Menu(Done, "started int 1", "timer float 3000"); // the offer's time is kept over a quit
+        Play.Wait(2);
+        Escape();
+        Assert.True(Engine.quit);
+        Assert.Equal(3002, PlayerPrefs.GetFloat("timer"), 0);
     }
 
     [Fact]

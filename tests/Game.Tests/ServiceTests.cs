@@ -71,10 +71,12 @@ public class ServiceTests
         Assert.True(On("FacebookLogin") && On("GoogleLogin"));
         Assert.False(On("Avatar"));
         Tap(button);
+        if (button == "FacebookLogin") Restart(); // Facebook's login holds over a restart
         Assert.Equal(Environment.UserName, Text("UserName"));
         Assert.Equal(128, Picture("AvatarPicture").width);
         Assert.False(On("FacebookLogin") || On("GoogleLogin"));
         Tap("Logout");
+        if (button == "FacebookLogin") Restart(); // and so does the logout
         Assert.True(On("FacebookLogin") && On("GoogleLogin"));
         Assert.False(On("Avatar"));
     }
