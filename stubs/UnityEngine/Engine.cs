@@ -49,7 +49,7 @@ namespace UnityEngine
         /// <summary>Destroys every object, kept ones too, and forgets pending work (a fresh start).</summary>
         public static void Reset()
         {
-            foreach (var g in objects.ToList()) Remove(g);
+            Shutdown();
             objects.Clear(); toDestroy.Clear(); nextFrame.Clear();
             pendingScene = null; quit = false; Time.time = 0; fixedTime = 0;
         }
