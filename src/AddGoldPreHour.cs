@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 
 /// <summary>
@@ -23,14 +24,14 @@ public class AddGoldPreHour : MonoBehaviour
         noads = PlayerPrefs.GetInt("noads") == 1;
         RequestInterstitial();
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString("goldTime")))
-            lasttime = DateTime.Parse(PlayerPrefs.GetString("goldTime"));
+            lasttime = DateTime.Parse(PlayerPrefs.GetString("goldTime"), CultureInfo.InvariantCulture);
         else
         {
             // First run backdates the last collect by one full period, so the reward can be
             // collected at once.
             lasttime = DateTime.Now;
             lasttime = lasttime.AddHours(-timeHour);
-            PlayerPrefs.SetString("goldTime", lasttime.ToString());
+            PlayerPrefs.SetString("goldTime", lasttime.ToString(CultureInfo.InvariantCulture));
         }
 		nexttime = lasttime.AddHours(timeHour);
 
@@ -99,7 +100,7 @@ public class AddGoldPreHour : MonoBehaviour
         // The next period counts from the moment of collecting, not from when the reward became
         // ready.
         lasttime = DateTime.Now;
-        PlayerPrefs.SetString("goldTime", lasttime.ToString());
+        PlayerPrefs.SetString("goldTime", lasttime.ToString(CultureInfo.InvariantCulture));
 		nexttime = lasttime.AddHours(timeHour);
         Player.gold += gold;
     }

@@ -68,10 +68,10 @@ public class Control : MonoBehaviour
         if (Tank.tankOnTurn != null)
         {
             // Input is allowed only for a human tank on turn: offline, or own networked tank using
-            // the default weapon, or any weapon with ammo left.
+            // the default weapon or any weapon with ammo left.
             return !Tank.tankOnTurn.bot && (!Tank.tankOnTurn.GetComponent<PhotonView>() ||
-                (Tank.tankOnTurn.GetComponent<PhotonView>().isMine && Tank.tankOnTurn.weaponindex == 0) ||
-                Player.weaponsOwned [Tank.tankOnTurn.weaponindex] > 0);
+                (Tank.tankOnTurn.GetComponent<PhotonView>().isMine && (Tank.tankOnTurn.weaponindex == 0 ||
+                Player.weaponsOwned [Tank.tankOnTurn.weaponindex] > 0)));
         }
         else
             return false;

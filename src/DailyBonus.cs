@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class DailyBonus : MonoBehaviour {
 
@@ -12,7 +13,7 @@ public class DailyBonus : MonoBehaviour {
         int days = 0;
         if (!string.IsNullOrEmpty(PlayerPrefs.GetString("dailytime")))
         {
-            DateTime lasttime = DateTime.Parse(PlayerPrefs.GetString("dailytime"));
+            DateTime lasttime = DateTime.Parse(PlayerPrefs.GetString("dailytime"), CultureInfo.InvariantCulture);
             DateTime nexttime = DateTime.Now;
             // Claimable once at least 24 hours have passed since the last claim; otherwise it
             // returns before showing anything.
@@ -27,7 +28,7 @@ public class DailyBonus : MonoBehaviour {
 		// The streak cycles through slots 0 to 2; a stored value above 2 wraps to 1.
 		if (days > 2)
 			days = 1;
-        PlayerPrefs.SetString("dailytime", DateTime.Now.ToString());
+        PlayerPrefs.SetString("dailytime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         show.SetActive(true);
         PlayerPrefs.SetInt("dailydays", days + 1);
 		// After slot 1 the stored next slot wraps to 1, so slot 2 is reached only if dailydays

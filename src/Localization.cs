@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,14 +33,13 @@ public class Localization : MonoBehaviour
             PlayerPrefs.SetString("language", language);
         }
 
-        // Overwritten shortly after by defaultlanguage, so the saved preference does not decide
-        // what gets loaded.
+        // The saved preference becomes the default, which a Serbian system language overrides.
         if (language != PlayerPrefs.GetString("language"))
         {
             language = PlayerPrefs.GetString("language");
         }
 
-        defaultlanguage = "en";
+        defaultlanguage = language;
         // Matches on the enum name, so any system language whose name contains "Serb" picks the
         // "rs" file.
         if (Application.systemLanguage.ToString().Contains("Serb"))
@@ -99,6 +99,7 @@ public class Localization : MonoBehaviour
                     key = key.Substring(0, 20);
                 }
             }
+            CreateOrChangeXML(Application.dataPath.ToString() + "/Resources/" + languages[0] + ".xml", true);
         }
     }
 
@@ -163,7 +164,7 @@ public class Localization : MonoBehaviour
         // When the key is absent, a new element is appended under every Label node.
         if (!changed)
         {
-            foreach (XmlNode strName in nameNode)
+            foreach (XmlNode strName in nameNode.Cast<XmlNode>().ToList())
             {
                 XmlNode smt = xmlDoc2.CreateElement(key);
                 smt.InnerText = value;
@@ -265,9 +266,9 @@ public class Localization : MonoBehaviour
 
     public void Click()
     {
-        defaultlanguage = "rs";
+        PlayerPrefs.SetString("language", defaultlanguage = "rs");
 
-        // Reloads the scene so every Localization runs Start again.
+        // Saved, so the reloaded scene's Localizations load it in Start.
         Application.LoadLevel(Application.loadedLevel);
     }
 }

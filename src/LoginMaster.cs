@@ -114,7 +114,10 @@ public class LoginMaster : MonoBehaviour {
     }
     void UserNameCallback(IResult result)
     {
-        Login.name = result.ResultDictionary["first_name"].ToString();
+        object firstName;
+        // A failed request has no name; the login goes on without it.
+        if (string.IsNullOrEmpty(result.Error) && result.ResultDictionary != null && result.ResultDictionary.TryGetValue("first_name", out firstName))
+            Login.name = firstName.ToString();
         callbacksToFinish--;
         if (callbacksToFinish <= 0)
         {

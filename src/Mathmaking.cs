@@ -8,6 +8,7 @@ public class Mathmaking : MonoBehaviour
 
     private string roomName = "RandomRoom";
     private int mmrgap = 100;
+    private bool joining;
 
 
     void Awake()
@@ -31,13 +32,18 @@ public class Mathmaking : MonoBehaviour
         if (!PhotonNetwork.connectedAndReady)
             return;
 
-        // Once in any room polling stops; until then both join requests below are sent every
-        // frame.
-        if (PhotonNetwork.room != null)
+        // Once in any room, or while the join below is pending, polling stops; a failed join
+        // sends it again.
+        if (PhotonNetwork.room != null || joining)
             return;
 
-        PhotonNetwork.JoinOrCreateRoom("Lobby", null, null);
+        joining = true;
         JoinLobby();
+    }
+
+    void OnPhotonJoinRoomFailed(object[] codeAndMsg)
+    {
+        joining = false;
     }
 
     void JoinLobby()

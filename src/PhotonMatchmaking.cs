@@ -48,9 +48,9 @@ public class PhotonMatchmaking :  Photon.MonoBehaviour {
 				Debug.Log ("is in loby"+PhotonNetwork.insideLobby);
 				RoomInfo[] rooms = PhotonNetwork.GetRoomList();
 				Debug.Log ("||||||"+rooms.Length);
-				// Counts full rooms from the start of the list and stops at the first room that is
-				// not full. roomIndex is never reset, so earlier increments carry over.
-				for (int i = 0; i < rooms.Length; i++) {
+				// Counts full rooms from roomIndex on and stops at the first room that is not full, so
+				// rooms already passed are not counted again.
+				for (int i = roomIndex; i < rooms.Length; i++) {
 				if (rooms [i].playerCount == 2) {
 
 						Debug.Log (rooms [i].playerCount);

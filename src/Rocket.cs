@@ -7,6 +7,7 @@ public class Rocket : Photon.MonoBehaviour
     float power;
     public int index;
     bool ended;
+    bool removed;
 
     public float windInfluance = 1f;
     public float powerMultiper = 1f;
@@ -51,6 +52,9 @@ public class Rocket : Photon.MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D coll)
     {
+        // Destroy waits for the frame's end, so a removed rocket can still touch more; it bursts
+        // and changes the turn only once.
+        if (removed) return;
         if (coll.transform.GetComponent<Tank>())
         {
             coll.transform.GetComponent<Tank>().Hit(damage);
@@ -82,7 +86,8 @@ public class Rocket : Photon.MonoBehaviour
 
     void Remove()
     {
-        
+        if (removed) return;
+        removed = true;
         SoundManager.Play(2);
         if (GetComponent<PhotonView>())
         {

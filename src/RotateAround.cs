@@ -18,7 +18,7 @@ public class RotateAround : MonoBehaviour
         angle = angularspeed * Time.deltaTime;
         float x = pivot.position.x + (transform.position.x - pivot.position.x) * Mathf.Cos(angle) - (transform.position.y - pivot.position.y) * Mathf.Sin(angle);
         float y = pivot.position.y + (transform.position.x - pivot.position.x) * Mathf.Sin(angle) + (transform.position.y - pivot.position.y) * Mathf.Cos(angle);
-        transform.position = new Vector3(Mathf.Round(x), Mathf.Round(y), transform.position.z);
+        transform.position = new Vector3(x, y, transform.position.z);
 
     }
 }

@@ -261,9 +261,9 @@ public class Tank : MonoBehaviour {
 			horizontal=0;
 			return;
 		}
-		// Acceleration is added only while fuel exceeds the current input; the value is clamped to
-		// -1..1.
-		if(fuel>horizontal){
+		// Acceleration is added only while fuel exceeds the size of the current input; the value is
+		// clamped to -1..1.
+		if(fuel>Mathf.Abs(horizontal)){
 			horizontal+=m*Time.deltaTime*2;
 		}
 		if(horizontal>1){

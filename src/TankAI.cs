@@ -29,6 +29,7 @@ public class TankAI : MonoBehaviour {
 				}else{
 					way=-1;
 				}
+				curAngle=0;
 				Invoke("Play",1);
 			}else{
 				//move
@@ -58,10 +59,10 @@ public class TankAI : MonoBehaviour {
 		}else{
 			way=-1;
 		}
-		Play();
 		angle=90;
 		GetComponent<Tank>().barreal.localEulerAngles=new Vector3(angle,-90,0);
 		curAngle=0;
+		Play();
 	}
 	/// <summary>
 	/// Sweeps the barrel 0.5 degrees per frame until the predicted impact lands within 2 units of
@@ -73,8 +74,8 @@ public class TankAI : MonoBehaviour {
 		GetComponent<Tank>().barreal.localEulerAngles=new Vector3(angle,-90,0);
 		List<Vector2> points=new List<Vector2>();
 		points.AddRange(GetComponentInChildren<FireUpRocket>().GetProjectionPointsHited());
-		// After 720 steps without a match it fires at a random angle from 30 to 150.
-		if(curAngle>360){
+		// After 720 steps either way without a match it fires at a random angle from 30 to 150.
+		if(Mathf.Abs(curAngle)>360){
 			angle=Random.Range(30,150);
 			GetComponent<Tank>().barreal.localEulerAngles=new Vector3(angle,-90,0);
 			GetComponentInChildren<FireUpRocket>().SentRocket(4.3f,0,false,GetComponent<Tank>().tankIndex);

@@ -28,7 +28,7 @@ public class UserInfo : MonoBehaviour {
 
 		avatarBox.texture=Login.avatar;
 
-		if(nameBox.gameObject!=null)
+		if(nameBox!=null)
 		nameBox.text=Login.name;
 
 

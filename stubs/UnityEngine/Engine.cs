@@ -148,9 +148,6 @@ namespace UnityEngine
 
         internal static void Destroy(Object o) { if (o && !toDestroy.Contains(o)) toDestroy.Add(o); }
 
-        /// <summary>Whether the object or one of its parents is to be destroyed at the end of the frame.</summary>
-        internal static bool Doomed(GameObject g) => toDestroy.Contains(g) || (g.transform.parent && Doomed(g.transform.parent.gameObject));
-
         static void Remove(Object o)
         {
             if (o.destroyed) return;

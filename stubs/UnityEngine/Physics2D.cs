@@ -131,10 +131,11 @@ namespace UnityEngine
             return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y;
         }
 
-        // Tells the scripts on self's object that it hit other's, unless it is already on its way out.
+        // Tells the scripts on self's object that it hit other's, also when it is to be destroyed at
+        // the frame's end, as Unity does.
         static void Notify(BoxCollider2D self, BoxCollider2D other)
         {
-            if (!self || !self.gameObject.activeInHierarchy || Engine.Doomed(self.gameObject)) return;
+            if (!self || !self.gameObject.activeInHierarchy) return;
             var collision = new Collision2D { transform = other.transform, gameObject = other.gameObject, collider = other };
             foreach (var mb in self.gameObject.components.OfType<MonoBehaviour>().Where(m => !m.destroyed && m.enabled).ToList())
                 Engine.Send(mb, "OnCollisionEnter2D", collision);

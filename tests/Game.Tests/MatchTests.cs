@@ -44,12 +44,15 @@ public class MatchTests
 
     static float X(string name) => Play.Find(name).transform.localPosition.x;
 
-    /// <summary>A rocket of that weapon bursting at a point (it touches what is there).</summary>
+    /// <summary>A rocket of that weapon bursting at a point (it touches what is there), brought
+    /// there once it is offline, as FireUpRocket's rockets are.</summary>
     static void Burst(int weapon, Vector3 at)
     {
-        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Rocket" + weapon), at, Quaternion.identity);
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Rocket" + weapon), at + Vector3.up * 30, Quaternion.identity);
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
         UnityEngine.Object.Destroy(go.GetComponent<PhotonView>());
+        Play.Wait(1 / 60f);
+        go.transform.position = at;
         Play.Wait(0.05f);
     }
 
@@ -182,6 +185,13 @@ public class MatchTests
         me.fuel = me.maxfuel - 1;
         GameManager.ChangeTurn();
         Assert.Equal(me.maxfuel, me.fuel);
+
+        // Out of fuel, holding a direction doesn't speed the tank up, left as well as right.
+        if (Tank.tankOnTurn != P2) GameManager.ChangeTurn();
+        P2.fuel = 0;
+        P2.horizontal = -0.5f;
+        Play.Do("down MoveLeft");
+        Assert.True(P2.horizontal > -0.5f);
     }
 
     [Fact]
@@ -239,6 +249,12 @@ public class MatchTests
         Assert.False(rock);
         Assert.Equal(hp1, P1.hp);
         Assert.Equal(hp2, P2.hp);
+
+        // On the seam of two ground columns it touches both in one step, and passes the turn once.
+        var turn = Tank.tankOnTurn;
+        float seam = -13.3f + 26.6f / 13 * 3;
+        Burst(0, new Vector3(seam, Math.Min(GroundBelow(seam - 0.1f), GroundBelow(seam + 0.1f)) - 0.1f, 0));
+        Assert.NotEqual(turn, Tank.tankOnTurn);
     }
 
     [Fact]
@@ -270,6 +286,23 @@ public class MatchTests
         while (rocket) { last = rocket.transform.position; Play.Wait(1 / 60f); }
         Assert.True(((Vector2)(last - P1.transform.position)).magnitude < 2, $"landed at {last}, the player is at {P1.transform.position}");
         Assert.True(P1.hp < P1.maxhp);
+
+        // Left of the player and walled off from it, it sweeps the other way, then fires at random;
+        // its next turn sweeps anew instead of firing at once.
+        StartBotGame();
+        (P1.transform.position, P2.transform.position) = (P2.transform.position, P1.transform.position);
+        var wall = new GameObject("Wall");
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 40);
+        wall.transform.position = new Vector3((P1.transform.position.x + P2.transform.position.x) / 2, 0, 0);
+        GameManager.ChangeTurn();
+        P2.fuel = 0;
+        Until(() => Flying, 20);
+        Until(() => Tank.tankOnTurn == P1, 10);
+        Play.Wait(0.1f);
+        GameManager.ChangeTurn();
+        Play.Wait(4);
+        Assert.Null(Flying);
+        Until(() => Flying, 15);
     }
 
     [Fact]

@@ -144,15 +144,23 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData("en-GB", "Play", "Collect ¢25")]
-    [InlineData("sr-Cyrl-RS", "Играј", "Покупи ¢25")]
-    public void MenuTextsComeFromTheLanguageFile(string culture, string play, string collect)
+    [InlineData("en-GB", false, "Play", "Collect ¢25")]
+    [InlineData("sr-Cyrl-RS", false, "Играј", "Покупи ¢25")]
+    [InlineData("en-GB", true, "Играј", "Покупи ¢25")] // Serbian chosen, then a restart
+    public void MenuTextsComeFromTheLanguageFile(string culture, bool chooseSerbian, string play, string collect)
     {
         var was = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo(culture);
         try
         {
             Menu(Done);
+            if (chooseSerbian)
+            {
+                Play.Find("PlayBtn/Label").GetComponent<Localization>().Click();
+                Play.Wait(0.1f);
+                Assert.Equal(play, Text("PlayBtn/Label"));
+                Restart();
+            }
             Assert.Equal(play, Text("PlayBtn/Label"));
             Assert.Equal(collect, Text("GoldPerHourText"));
         }
@@ -210,6 +218,7 @@ public class MenuTests
         Assert.StartsWith("image hero", Shows("Hero"));
         Assert.Equal("image Footer", Shows("Footer"));
         Play.Wait(1.5f);
+        Assert.Equal(100, Vector3.Distance(moon.position, Play.Find("MoonPivot").transform.position), 2);
         Assert.Equal(-1, sphere.right.y, 2); // turned a quarter clockwise
         Assert.NotEqual(new Vector3(-3, 3, 0), sphere.position);
         Tap("ShopBtn");
@@ -238,14 +247,21 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData(31, "^Collect ¢25$")]
-    [InlineData(10.5, @"^\+ ¢25 every 30 min, next in 19m$")]
-    [InlineData(29.25, "next in 4[0-4]s$")]
-    [InlineData(-150, "next in 2h$")]
-    public void HalfHourlyGoldCountsDownInItsLargestUnit(double minutesAgo, string text)
+    [InlineData(31, "^Collect ¢25$", "")]
+    [InlineData(10.5, @"^\+ ¢25 every 30 min, next in 19m$", "")]
+    [InlineData(29.25, "next in 4[0-4]s$", "")]
+    [InlineData(-150, "next in 2h$", "")]
+    [InlineData(10.5, "next in 19m$", "de-DE")] // the saved time read in another culture
+    public void HalfHourlyGoldCountsDownInItsLargestUnit(double minutesAgo, string text, string culture)
     {
-        Menu(Done, "goldTime string " + DateTime.Now.AddMinutes(-minutesAgo));
-        Assert.Matches(text, Text("GoldPerHourText"));
+        var was = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        try
+        {
+            Menu(Done, "goldTime string " + DateTime.Now.AddMinutes(-minutesAgo).ToString(CultureInfo.InvariantCulture));
+            Assert.Matches(text, Text("GoldPerHourText"));
+        }
+        finally { CultureInfo.CurrentCulture = was; }
     }
 
     [Theory]

@@ -196,6 +196,10 @@ public class OnlineTests
         Shoot(him);
         Until(() => him.hp < him.maxhp && Tank.tankOnTurn == him, 10, "the hit");
         Assert.Null(Play.Find("Weapon4")); // off turn, the weapon list is hidden
+        PlayerPrefs.SetInt("ownedw2", 1); // nor is the other's tank aimed, whatever weapon it holds
+        him.weaponindex = 2;
+        Play.Do("down ControlArea");
+        Assert.False(Control.instance.draging);
         other.Screen(s => s.Contains("\"Player 2 turn.\"") && X(s, "UI/Player2/HpBar") > 420);
 
         other.Send("quit");
