@@ -33,6 +33,14 @@ public class MenuTests
         Play.Screen.Split('\n').First(l => l.StartsWith(name + " (") || l.Contains("/" + name + " (")).Split(") ", 2)[1];
     internal static void Tap(string name, float wait = 0.1f) { Play.Do("click " + name); Play.Wait(wait); }
     static void Escape() { Play.Do("key escape"); Play.Wait(1 / 60f); }
+    /// <summary>Runs act with the system's culture set to this one.</summary>
+    static void InCulture(string culture, Action act)
+    {
+        var was = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        try { act(); }
+        finally { CultureInfo.CurrentCulture = was; }
+    }
 
     [Fact]
     public void SplashOpensTheMenuOnceTheTutorialIsDone()
@@ -149,9 +157,7 @@ public class MenuTests
     [InlineData("en-GB", true, "Играј", "Покупи ¢25")] // Serbian chosen, then a restart
     public void MenuTextsComeFromTheLanguageFile(string culture, bool chooseSerbian, string play, string collect)
     {
-        var was = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo(culture);
-        try
+        InCulture(culture, () =>
         {
             Menu(Done);
             if (chooseSerbian)
@@ -163,8 +169,7 @@ public class MenuTests
             }
             Assert.Equal(play, Text("PlayBtn/Label"));
             Assert.Equal(collect, Text("GoldPerHourText"));
-        }
-        finally { CultureInfo.CurrentCulture = was; }
+        });
     }
 
     [Fact]
@@ -254,14 +259,11 @@ public class MenuTests
     [InlineData(10.5, "next in 19m$", "de-DE")] // the saved time read in another culture
     public void HalfHourlyGoldCountsDownInItsLargestUnit(double minutesAgo, string text, string culture)
     {
-        var was = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo(culture);
-        try
+        InCulture(culture, () =>
         {
             Menu(Done, "goldTime string " + DateTime.Now.AddMinutes(-minutesAgo).ToString(CultureInfo.InvariantCulture));
             Assert.Matches(text, Text("GoldPerHourText"));
-        }
-        finally { CultureInfo.CurrentCulture = was; }
+        });
     }
 
     [Theory]
