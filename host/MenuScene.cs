@@ -80,7 +80,7 @@ public static partial class Scenes
         canvas.AddComponent<SwitchMusic>(); // the menu's music, index 0
         var kit = canvas.AddComponent<StartKitTimer>();
 
-        // Job 20's animations.
+        // The animations.
         Add<RandomImage>(Img("Background", ui)).sprites = Arts("background", 3);
         Add<SunShine>(Img("Sun", ui, -450, 250));
         Add<Wave>(Img("Cloud", ui, 150, 280)).movement = new Vector3(60, 0, 0);

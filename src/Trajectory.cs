@@ -1,4 +1,3 @@
-// The game's own missing class: the path a launched rocket flies, for the aim dots and the bot.
 using UnityEngine;
 
 public static class Trajectory

@@ -1,4 +1,4 @@
-// The match jobs (1 first start, 2 Tutorial, 3 two players, 4 against the computer, 5 weapons),
+// The matches (first start, Tutorial, two players, against the computer, weapons),
 // then the match rules: turns and fuel, timers, damage and splash, rocks, ground and bounds, the
 // bot's aim, ammo. The first turn, the terrain and the bot's moves are random: tests act on
 // whichever state arose.
@@ -68,7 +68,7 @@ public class MatchTests
         Physics2D.RaycastAll(new Vector2(x, 7), Vector2.down, 20).First(h => h.transform.tag == "Ground").point.y;
 
     [Fact]
-    public void Job1_FirstStartOpensTheTutorialThenTheMenu()
+    public void FirstStartOpensTheTutorialThenTheMenu()
     {
         Start("Splash");
         Assert.Equal("Tutorial", Engine.sceneName);
@@ -77,7 +77,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void Job2_TutorialStepsCloseAsYouMoveAimAndFireThenPay()
+    public void TutorialStepsCloseAsYouMoveAimAndFireThenPay()
     {
         Start("Tutorial");
         Assert.Contains("TutorialStep0", Play.Screen);
@@ -97,7 +97,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void Job3_TwoPlayersDriveAimAlongTheDotsFireAndPassTheTurn()
+    public void TwoPlayersDriveAimAlongTheDotsFireAndPassTheTurn()
     {
         Start("Game");
         Assert.Same(SoundManager.instance.musics[1], SoundManager.instance.music.clip);
@@ -127,7 +127,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void Job4_AgainstTheComputerTheStakeIsPaidTheBotPlaysAndAWinPaysTwice()
+    public void AgainstTheComputerTheStakeIsPaidTheBotPlaysAndAWinPaysTwice()
     {
         StartBotGame();
         Assert.Equal(75, Player.gold);
@@ -142,7 +142,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void Job5_WeaponsPanelChoosesAnOwnedWeaponAndUsesItsAmmo()
+    public void WeaponsPanelChoosesAnOwnedWeaponAndUsesItsAmmo()
     {
         StartBotGame("gold int 100\nownedw2 int 1\n");
         Assert.Null(Play.Find("Weapon2")); // hidden, the list can't be tapped

@@ -1,7 +1,7 @@
-// The Menu's jobs (1 Splash to Menu, 9 tank and stake, 10 shop, 12 timed gold, 16 sound, 17 texts,
-// 18 navigation, 19 gold counter, 20 animations), each through the host's Menu builder; then the
-// rules they rest on: DailyBonus's days, AddGoldPreHour's countdown, Select's ends,
-// MultiplayerStartChecker's rule, BackButton's shop rule, SwitchScene's return.
+// The Menu (Splash to Menu, tank and stake, shop, timed gold, sound, texts, navigation, gold
+// counter, animations), each through the host's Menu builder; then the rules they rest on:
+// DailyBonus's days, AddGoldPreHour's countdown, Select's ends, MultiplayerStartChecker's rule,
+// BackButton's shop rule, SwitchScene's return.
 using System;
 using System.Globalization;
 using System.IO;

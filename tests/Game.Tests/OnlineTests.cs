@@ -1,4 +1,4 @@
-// The online jobs (6 match, 7 no opponent, 8 lobby room), then Photon's rules: a full room's join
+// Online play (match, no opponent, lobby room), then Photon's rules: a full room's join
 // fails and the next index is tried, buffered RPCs reach a late joiner, a leaver's objects go. Each
 // test starts the server stand-in on a free loopback port; this process is one player (its frames
 // stepped in about real time while it waits), host processes (Host.dll) the others; Dispose stops all.
@@ -175,7 +175,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job6_TwoPlayersMeetTradeAShotAndTheOneWhoStaysWinsTwiceTheStake()
+    public void TwoPlayersMeetTradeAShotAndTheOneWhoStaysWinsTwiceTheStake()
     {
         using var o = new Online();
         var other = o.Host("Multiplayer");
@@ -212,7 +212,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job7_AloneForFifteenSecondsTheBotMatchStarts()
+    public void AloneForFifteenSecondsTheBotMatchStarts()
     {
         using var o = new Online();
         o.Start("Multiplayer");
@@ -247,7 +247,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job8_TheLobbyJoinsTheSharedRoomAndMakesItsPlayer()
+    public void TheLobbyJoinsTheSharedRoomAndMakesItsPlayer()
     {
         using var o = new Online();
         LobbyOfTwo(o);

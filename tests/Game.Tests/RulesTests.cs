@@ -1,4 +1,4 @@
-// The rules the jobs rest on: Player's gold and gifts, weapon slots, SelectMap's costs, and that
+// The rules the game rests on: Player's gold and gifts, weapon slots, SelectMap's costs, and that
 // Trajectory's points are where a launched body really flies.
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// The Menu's jobs on the service stand-ins (11 purchases, 13 ads, 14 sign-in, 15 share and
-// invite), then RewardingVideo's three results and LoginAsGuest's rule.
+// The Menu on the service stand-ins (purchases, ads, sign-in, share and invite), then
+// RewardingVideo's three results and LoginAsGuest's rule.
 using System;
 using System.IO;
 using UnityEngine;
