@@ -6,7 +6,7 @@ public class DrawGold : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GetComponent<Text>().text = "<color='white'>" + string.Format("¢") + "</color>" + Player.gold.ToString();
+        GetComponent<Text>().text = "<color='white'>¢</color>" + Player.gold.ToString();
         Player.StartGame();
     }
     void Update()
@@ -27,12 +27,12 @@ public class DrawGold : MonoBehaviour
         LeanTween.value(gameObject, int.Parse(GibMieSubstring(GetComponent<Text>().text)),
             Player.gold, 1.0f).setOnUpdate((float val) =>
             {
-                GetComponent<Text>().text = "<color='white'>" + string.Format("¢") + "</color>" + ((int)val).ToString();
+                GetComponent<Text>().text = "<color='white'>¢</color>" + ((int)val).ToString();
             });
     }
     private string GibMieSubstring(string _st)
     {
-        return _st.Replace("<color='white'>" + string.Format("¢") + "</color>", string.Empty);
+        return _st.Replace("<color='white'>¢</color>", string.Empty);
     }
 
 }

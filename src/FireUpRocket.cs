@@ -15,7 +15,7 @@ public class FireUpRocket : MonoBehaviour
         {
             // Online, power and shooter index ride in the instantiation data so every client
             // builds the same rocket.
-            go = (GameObject)PhotonNetwork.Instantiate("Rocket" + weaponindex.ToString(), transform.position + pos.normalized * 0.5f, transform.rotation, 0, new object[] { power, index });
+            go = PhotonNetwork.Instantiate("Rocket" + weaponindex.ToString(), transform.position + pos.normalized * 0.5f, transform.rotation, 0, new object[] { power, index });
         }
         else
         {

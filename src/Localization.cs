@@ -99,7 +99,7 @@ public class Localization : MonoBehaviour
                     key = key.Substring(0, 20);
                 }
             }
-            CreateOrChangeXML(Application.dataPath.ToString() + "/Resources/" + languages[0] + ".xml", true);
+            CreateOrChangeXML(Application.dataPath + "/Resources/" + languages[0] + ".xml", true);
         }
     }
 
@@ -190,7 +190,7 @@ public class Localization : MonoBehaviour
         // Starts at 1 because index 0 is the primary language already handled by the caller.
         for (int i = 1; i < languages.Count; i++)
         {
-            CreateOrChangeXML(Application.dataPath.ToString() + "/Resources/" + languages[i] + ".xml", false);
+            CreateOrChangeXML(Application.dataPath + "/Resources/" + languages[i] + ".xml", false);
         }
     }
 

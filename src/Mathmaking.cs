@@ -66,7 +66,7 @@ public class Mathmaking : MonoBehaviour
 
     void OnJoinedRoom()
     {
-        GameObject player_one = PhotonNetwork.Instantiate("player", transform.position, transform.rotation, 0);
+        PhotonNetwork.Instantiate("player", transform.position, transform.rotation, 0);
     }
 
     void CreateRoom()

@@ -63,11 +63,11 @@ public class MultiplayerGameManager : Photon.MonoBehaviour
 		object [] a={Tank.selected1, PhotonNetwork.isMasterClient};
 		if(PhotonNetwork.isMasterClient)
 		{
-			GameObject gm2 = PhotonNetwork.Instantiate(playerPrefabName, a2.pos.position, a2.pos.rotation, 0,a);
+			PhotonNetwork.Instantiate(playerPrefabName, a2.pos.position, a2.pos.rotation, 0,a);
 		}
 		else
 		{
-			GameObject gm = PhotonNetwork.Instantiate(playerPrefabName, a1.pos.position, a1.pos.rotation, 0,a);
+			PhotonNetwork.Instantiate(playerPrefabName, a1.pos.position, a1.pos.rotation, 0,a);
 		}
 	}
 

@@ -106,11 +106,7 @@ public class PhotonMatchmaking :  Photon.MonoBehaviour {
 		}
 
 		void OnJoinedLobby() {
-			bool firstTime = true;
-				if (firstTime) {
-						FindMatch ();
-						firstTime = false;
-				}
+			FindMatch ();
 		}
 
 	private void Create() {

@@ -81,7 +81,7 @@ public class ProfileAvatar : MonoBehaviour
             }
             else
             {
-                timerImage.fillAmount = timerImage.fillAmount = GameManager.instance.GetPercentTimer();
+                timerImage.fillAmount = GameManager.instance.GetPercentTimer();
             }
 
             // Under 35% time left, the bar animates and, for a human local player, a warning voice

@@ -36,7 +36,6 @@ public class Tank : MonoBehaviour {
 		tankGraphic.localPosition=Vector3.zero;
 		animator=tankGraphic.GetComponent<Animator>();
 		Reverse();
-		indx=0;
 		barrealGraphics.sprite=barrealskins[0];
 	}
 	public void SetSkin(){
@@ -64,7 +63,6 @@ public class Tank : MonoBehaviour {
 		tankGraphic.localPosition=Vector3.zero;
 		animator=tankGraphic.GetComponent<Animator>();
 		Reverse();
-		ind=0;  
 		barrealGraphics.sprite=barrealskins[0];
 	}
 	void SetStat(int indx){  //создание собственного танка
